@@ -23,8 +23,9 @@ public class Scene
 	}
 
 	/// <summary>
-	/// Creates every object inactive, gives it its components and inspector values, then wakes it,
-	/// in an order that lets each Awake find what it looks up.
+	/// Creates each object inactive, gives it its components and inspector values, then wakes it,
+	/// in an order that lets each Awake find what it looks up. The attack box is added to the player
+	/// once the player and the camera are awake, as its Awake needs both.
 	/// </summary>
 	public static Scene Build()
 	{
