@@ -88,6 +88,6 @@ public class AttackBoxTrigger : MonoBehaviour
 	private void OnDisable()
 	{
 		canSpawnParticles = true;
-		StopCoroutine(ParticlesTimer());
+		StopAllCoroutines();
 	}
 }

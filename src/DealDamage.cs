@@ -16,7 +16,7 @@ public class DealDamage : MonoBehaviour
 	/// <param name="pushForce">How strong the X and Z value of how much the damagee is pushed away when hit by an attack</param>
 	public void Attack(GameObject victim, int dmg, float pushHeight, float pushForce)
 	{
-		health = victim.GetComponent<Health>();
+		health = victim.GetComponentInParent<Health>();
 
 		Vector3 direction = victim.transform.position - transform.position;
 		direction.y = 0;

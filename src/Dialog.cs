@@ -61,7 +61,7 @@ public class Dialog : MonoBehaviour
         {
             // disableControl is set by StartDialog, so once a dialog runs the !disableControl
             // check above keeps Attack from starting a second one.
-            StartCoroutine(StartDialog());
+            StartCoroutine(StartDialog(player));
         }
     }
 
@@ -80,15 +80,14 @@ public class Dialog : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            // The player reference is cleared before the dialog ends if the player leaves the
-            // trigger, and StartDialog would then dereference null when it resumes.
+            // A running StartDialog keeps its own reference to the player.
             player = null;
             other.GetComponent<PlayerMove>().inDialogArea = false;
             ui.HideActivationPrompt();
         }
     }
 
-    private IEnumerator StartDialog()
+    private IEnumerator StartDialog(PlayerMove player)
     {
         player.disableControl = true;
         GameManager.instance.canPause = false;

@@ -86,7 +86,7 @@ public class Dialog_Coin : MonoBehaviour
         // Check that there is a player inside the dialog area, and then if the player presses the Attack button, then start the dialog.
         if (player && player.inDialogArea && InputManager.GetButtonDown("Attack", PlayerID.One) && !player.disableControl)
         {
-            StartCoroutine(StartDialog());
+            StartCoroutine(StartDialog(player));
         }
     }
 
@@ -114,7 +114,7 @@ public class Dialog_Coin : MonoBehaviour
     /// <summary>
     /// Handle the dialog and reward system.
     /// </summary>
-    private IEnumerator StartDialog()
+    private IEnumerator StartDialog(PlayerMove player)
     {
         player.disableControl = true;
         GameManager.instance.canPause = false;

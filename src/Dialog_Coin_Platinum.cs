@@ -82,7 +82,7 @@ public class Dialog_Coin_Platinum : MonoBehaviour
         // Check that there is a player inside the dialog area, and then if the player presses the Attack button, then start the dialog.
         if (player && player.inDialogArea && InputManager.GetButtonDown("Attack", PlayerID.One) && !player.disableControl)
         {
-            StartCoroutine(StartDialog());
+            StartCoroutine(StartDialog(player));
         }
     }
 
@@ -110,7 +110,7 @@ public class Dialog_Coin_Platinum : MonoBehaviour
     /// <summary>
     /// Handle the dialog and reward system.
     /// </summary>
-    private IEnumerator StartDialog()
+    private IEnumerator StartDialog(PlayerMove player)
     {
         player.disableControl = true;
         GameManager.instance.canPause = false;

@@ -21,6 +21,21 @@ public class AttackTests
 	}
 
 	[Fact]
+	public void EnemyWithItsHealthOnAParentIsHurtToo()
+	{
+		Scene s = Scene.Build();
+		s.enemy.SetActive(false);
+		Health health = new GameObject("Enemy").AddComponent<Health>();
+		GameObject body = new GameObject("Enemy Body") { tag = "Enemy" };
+		body.AddComponent<Collider>();
+		body.AddComponent<Rigidbody>();
+		body.transform.parent = health.transform;
+		body.transform.position = new Vector3(0, 0, 3);
+		s.Command("Vertical 1; wait 0.2; Vertical 0; Attack; wait 0.05");
+		Assert.False(health);
+	}
+
+	[Fact]
 	public void BreakableIsPushedGentlyAndLeavesItsBrokenVersion()
 	{
 		Scene s = Play("Horizontal 1; wait 0.35; Horizontal 0; Attack; wait 0.05");

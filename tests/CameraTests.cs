@@ -48,6 +48,18 @@ public class CameraTests
 	}
 
 	[Fact]
+	public void LockedRotationEasesBehindTheWayThePlayerFaces()
+	{
+		Scene s = Play("Horizontal 1; wait 0.2; Horizontal 0");
+		CameraFollow follow = s.mainCamera.GetComponent<CameraFollow>();
+		follow.lockRotation = true;
+		follow.preFlyingRotation = Quaternion.Euler(new Vector3(10, 0, 0));
+		s.Command("wait 2");
+		Near(s.player.transform.position + new Vector3(-7, 3.5f, 0), s.mainCamera.transform.position);
+		Near(new Vector3(10, 90, 0), follow.preFlyingRotation.eulerAngles);
+	}
+
+	[Fact]
 	public void WallBetweenPullsTheCameraInFrontOfIt()
 	{
 		Scene s = Play("Horizontal 1; wait 2; Horizontal 0; wait 1");

@@ -5,7 +5,8 @@ using static Game;
 public class DialogTests
 {
 	private const string ToTalker = "Vertical 1; wait 2.4; Vertical 0; wait 0.05";
-	private const string Trade = "Attack; wait 1; Jump; wait 1; Jump; wait 1; Jump; wait 1; Jump; wait 4; Jump; wait 1.5";
+	private const string Accept = "Jump; wait 1; Jump; wait 1; Jump; wait 1; Jump; wait 4; Jump; wait 1.5";
+	private const string Trade = "Attack; wait 1; " + Accept;
 
 	private static Scene AtTrader(float direction) => Play($"{ToTalker}; Horizontal {direction}; wait 1.35; Horizontal 0; wait 0.05");
 
@@ -44,6 +45,16 @@ public class DialogTests
 	}
 
 	[Fact]
+	public void PlayerPushedOutDuringATalkGetsControlBack()
+	{
+		Scene s = Play($"{ToTalker}; Attack; wait 0.1");
+		s.player.transform.position = Vector3.zero;
+		s.Command("wait 1; Jump; wait 1; Jump; wait 1.5");
+		Assert.False(s.player.GetComponent<PlayerMove>().disableControl);
+		Assert.True(GameManager.instance.canPause);
+	}
+
+	[Fact]
 	public void JumpWhileTypingShowsTheWholeLine()
 	{
 		Scene s = Play($"{ToTalker}; Attack; wait 0.55; Jump; wait 0.02");
@@ -57,7 +68,9 @@ public class DialogTests
 	public void TradeSpendsCoinsForOneCrystalAboveThePlayer(float direction)
 	{
 		Scene s = AtTrader(direction);
-		s.Command(Trade);
+		s.Command("Attack; wait 1");
+		s.player.transform.position += new Vector3(0, 0, -3);
+		s.Command(Accept);
 		Assert.Equal(direction > 0 ? (10, 5) : (60, 0), (GameManager.instance.currentCoins, GameManager.instance.platinumCoins));
 		GameObject crystal = Assert.Single(Named("Crystal (Coin)"));
 		Near(s.player.transform.position + new Vector3(0, 4, 0), crystal.transform.position);
