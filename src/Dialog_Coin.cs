@@ -196,7 +196,7 @@ public class Dialog_Coin : MonoBehaviour
                     crystalSpawnPos.y += 4;
                     // Spawned with the character's facing; coinCrystal must be assigned, since
                     // only the sound and particles are checked for null.
-                    GameObject crystal = Instantiate(coinCrystal, crystalSpawnPos, transform.rotation) as GameObject;
+                    GameObject crystal = Instantiate(coinCrystal, crystalSpawnPos, transform.rotation);
                     crystal.name = "Crystal (Coin)";
 
                     // play sound here

@@ -190,7 +190,7 @@ public class Dialog_Coin_Platinum : MonoBehaviour
                     crystalSpawnPos.y += 4;
                     // coinCrystal must be assigned; only the sound and particles are checked for
                     // null.
-                    GameObject crystal = Instantiate(coinCrystal, crystalSpawnPos, transform.rotation) as GameObject;
+                    GameObject crystal = Instantiate(coinCrystal, crystalSpawnPos, transform.rotation);
                     // The same name as the normal coin crystal, so anything finding it by name
                     // cannot tell the two apart.
                     crystal.name = "Crystal (Coin)";
