@@ -170,9 +170,9 @@ public class CameraFollow : MonoBehaviour
 			{
 				// While locked, the orbit eases toward the player's facing at a rate of 4.
 				followTarget.rotation = Quaternion.Slerp(followTarget.rotation, target.rotation, 4 * Time.deltaTime);
-				Vector3 pos = preFlyingRotation.eulerAngles;
-				pos.y = player.transform.eulerAngles.y;
-				preFlyingRotation = Quaternion.Euler(pos);
+				Vector3 angles = preFlyingRotation.eulerAngles;
+				angles.y = player.transform.eulerAngles.y;
+				preFlyingRotation = Quaternion.Euler(angles);
 			}
 			else if(!sidescrollerMode && !kartMode)
 			{
