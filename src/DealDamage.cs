@@ -28,7 +28,7 @@ public class DealDamage : MonoBehaviour
 		{
 			// Velocity is cleared so every hit pushes the same however the victim was moving.
 			// VelocityChange ignores mass.
-			victim.GetComponent<Rigidbody> ().velocity = new Vector3 (0, 0, 0);
+			victim.GetComponent<Rigidbody> ().velocity = Vector3.zero;
 			victim.GetComponent<Rigidbody> ().AddForce (direction.normalized * pushForce, ForceMode.VelocityChange);
 			victim.GetComponent<Rigidbody> ().AddForce (Vector3.up * pushHeight, ForceMode.VelocityChange);
 		}
